@@ -3,7 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 SRC="$PWD/src"
-command -v fastcgi-mono-server4 mcs nginx pg_ctlcluster >/dev/null || {
+which fastcgi-mono-server4 mcs nginx pg_ctlcluster >/dev/null || {
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete mono-fastcgi-server4 nginx-light postgresql
 }
