@@ -2,7 +2,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Drives the page that ./start.sh serves, on its sample data, posting the form back as a browser does.
+// Drives the page that ./start.sh serves, on its sample data.
 public class PageTests
 {
     readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri("http://127.0.0.1:8080/") };
