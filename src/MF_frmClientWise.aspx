@@ -30,7 +30,7 @@ function toggleAdvancedSearch() {
 <form id="frmClientWise" runat="server">
 <asp:ScriptManager ID="ScriptManager1" runat="server" />
 <input type="hidden" id="hdnCurrDt" runat="server" />
-<asp:HiddenField ID="hdFilter" runat="server" Value="1" />
+<asp:HiddenField ID="hdFilter" runat="server" />
 <h2><%= strTitle %></h2>
 <ft:FTWebLinkButton ID="lnkAdvancedSearch" runat="server" Text="Advanced Search" OnClientClick="return toggleAdvancedSearch();" />
 <div id="divClientId" runat="server" visible="false"><uc:ClientIdUC ID="ClientIdSearchUC" runat="server" /></div>
