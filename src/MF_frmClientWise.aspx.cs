@@ -212,6 +212,11 @@ public class MF_frmClientWise : FT.BasePage
             }
 
         }
+        else
+        {
+            ErrorLog.WriteLog("frmClientWise.aspx", "GetDividendHistory", gResponse.Messages[0].ToString());
+            lblMessage.Text = gResponse.Messages[0].ToString();
+        }
     }
     #endregion
     #region "Button Events"
@@ -248,6 +253,12 @@ public class MF_frmClientWise : FT.BasePage
             // not just the current page.
             grdDividendHistory.AllowPaging = false;
             GetDividendHistory(0);
+            // A failed search shows its message on the page instead of sending an empty file.
+            if (lblMessage.Text.Length > 0)
+            {
+                grdDividendHistory.AllowPaging = true;
+                return;
+            }
 
             string filename = "DividendHistory_" + System.DateTime.Now.ToString("ddMMMyyyy") + ".xls";
             // The mso-number-format text style lets cells marked with the "text" class keep their

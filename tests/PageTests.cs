@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -25,6 +26,8 @@ public class PageTests
     }
 
     static string Attr(string tag, string name) => WebUtility.HtmlDecode(Regex.Match(tag, " " + name + "=\"([^\"]*)\"").Groups[1].Value);
+
+    static void Sql(string sql) => Process.Start("su", new[] { "postgres", "-c", "psql -q -d mf -c '" + sql + "'" })!.WaitForExit();
 
     string[] ClientCells() => Regex.Matches(page, "<td[^>]*>(C\\d+)</td>").Select(m => m.Groups[1].Value).ToArray();
 
@@ -91,6 +94,26 @@ public class PageTests
         Assert.Equal(12, Regex.Matches(page, "<td>(Alpha|Beta) Mutual Fund</td>").Count);
         Assert.DoesNotContain("C001", page);
         Assert.EndsWith("</table>\n</div>", page.TrimEnd());
+    }
+
+    [Fact]
+    public async Task FailedSearchAndExportShowTheError()
+    {
+        await SignIn("N");
+        await Post("btnSubmit", "Submit");
+        Sql("ALTER TABLE mf_dividend RENAME TO mf_off");
+        try
+        {
+            await Post("btnSubmit", "Submit");
+            Assert.Contains(">42P01: relation \"mf_dividend\" does not exist</span>", page);
+            Assert.Empty(ClientCells());
+            await Post("imgExcel.x", "5", "imgExcel.y", "5");
+            Assert.Contains(">42P01: relation \"mf_dividend\" does not exist</span>", page);
+        }
+        finally
+        {
+            Sql("ALTER TABLE mf_off RENAME TO mf_dividend");
+        }
     }
 
     [Fact]
