@@ -214,7 +214,6 @@ public class MF_frmClientWise : FT.BasePage
         }
         else
         {
-            ErrorLog.WriteLog("frmClientWise.aspx", "GetDividendHistory", gResponse.Messages[0].ToString());
             lblMessage.Text = gResponse.Messages[0].ToString();
         }
     }
