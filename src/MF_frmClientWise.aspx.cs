@@ -82,7 +82,7 @@ public class MF_frmClientWise : FT.BasePage
                 }
                 // The default range runs from seven days before today up to today, for example
                 // 01-06-2024 to 08-06-2024.
-                TimeSpan SevenDay = TimeSpan.FromDays(Convert.ToDouble("7"));
+                TimeSpan SevenDay = TimeSpan.FromDays(7);
                 DateTime previousday = DateTime.Today.Subtract(SevenDay);
                 txtFromDate.Text = previousday.ToString("dd-MM-yyyy");
                 txtToDate.Text = System.DateTime.Now.ToString("dd-MM-yyyy");
@@ -117,13 +117,13 @@ public class MF_frmClientWise : FT.BasePage
             // "All" with value 0 is added even when the list comes back empty, so index 0 is
             // always present, which btnClear_Click relies on.
             ListItem li = new ListItem();
-            li.Value = Convert.ToString(0);
+            li.Value = "0";
             li.Text = "All";            
             ddlAMCName.Items.Insert(0, li);
         }
         else
         {
-            ErrorLog.WriteLog("frmClientWise.aspx", "BindAMCDropDown", gResponse.Messages[0].ToString());
+            ErrorLog.WriteLog("frmClientWise.aspx", "BindAMCDropDown", gResponse.Messages[0]);
         }
     }
     #endregion
@@ -214,7 +214,7 @@ public class MF_frmClientWise : FT.BasePage
         }
         else
         {
-            lblMessage.Text = gResponse.Messages[0].ToString();
+            lblMessage.Text = gResponse.Messages[0];
         }
     }
     #endregion
