@@ -346,12 +346,12 @@ public class MF_frmClientWise : FT.BasePage
                 // The type code is read from the bound data rather than the cell so the check
                 // still works after the cell text is replaced; codes other than "DP" and "DR" are
                 // shown as they stand.
-                string sName = Convert.ToString(drv["sTransactionType"]);
-                if (sName == "DP")
+                string strTransactionType = Convert.ToString(drv["sTransactionType"]);
+                if (strTransactionType == "DP")
 	            {
 	                e.Row.Cells[VAL_TRANSTYPE_INDEX].Text="Div. Payout";  
 	            }
-                else if (sName == "DR")
+                else if (strTransactionType == "DR")
 	            {
 	                 e.Row.Cells[VAL_TRANSTYPE_INDEX].Text="Dividend Reinvestment";
 	            }              
